@@ -31,8 +31,7 @@ public class MainMenu: MonoBehaviour {
 
 		/// <summary>
 		/// Loading then saving reapplies stored values to QualitySettings, and a first run writes
-		/// defaults. The DeleteAll that follows erases every stored key, so any later HasKey check
-		/// is false until something saves again.
+		/// defaults.
 		/// </summary>
 		void Awake() {
 			Cursor.lockState = CursorLockMode.None;
@@ -43,7 +42,6 @@ public class MainMenu: MonoBehaviour {
 			} else {
 				defaultOptions();
 			} 
-			PlayerPrefs.DeleteAll();
 
 		}
 

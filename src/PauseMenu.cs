@@ -29,8 +29,8 @@ public class PauseMenu: MonoBehaviour {
 		private int mouseSensitivity = 2;
 
 		/// <summary>
-		/// The main menu's Awake deletes all PlayerPrefs, so reaching this scene from it usually
-		/// takes the default branch.
+		/// Options stored by the main menu are loaded and applied; only a first run takes the
+		/// default branch.
 		/// </summary>
 		void Start() {
 			if (PlayerPrefs.HasKey("textureResolution")) {
@@ -43,9 +43,8 @@ public class PauseMenu: MonoBehaviour {
 		}
 
 		void Update() {
-			// Escape toggles pause. The paused flag is set here rather than inside pauseMenu and
-			// resumeGame, so calling resumeGame from a button leaves it true and the next Escape
-			// pauses again.
+			// Escape toggles pause. resumeGame clears the paused flag too, so after the Resume
+			// button the next Escape pauses again.
 			if (playerInput.Escape) {
 				if (!paused) {
 					pauseMenu();
@@ -95,6 +94,7 @@ public class PauseMenu: MonoBehaviour {
 			AudioListener.pause = false;
 			Time.timeScale = 1;
 			pauseMenuUI.SetActive(false);
+			paused = false;
 
 		}
 

@@ -220,6 +220,7 @@ public class phone : MonoBehaviour {
 		case states.ANSWEREDPHONE:			
 			Ring.ringing = false;
 			bufferAnswer = false;
+			playedSound = false;
 			phoneToEar = true;
 			beingCalledTimer = 0f;
 			if ( playerInput.Cancel ) {
@@ -272,8 +273,9 @@ public class phone : MonoBehaviour {
 		case states.HUNGUPON:
 			Ring.haveRang = false;
 			asource.Stop();
-			// playedSound is cleared again right after, so the hang-up sound plays once per entry
-			// into this state.
+			// playedSound, left set by the ring until the call is answered, is cleared again right
+			// after, so the hang-up sound plays once per entry into this state; a call that rings
+			// out ends without it.
 			if( !playedSound ) {
 				playedSound = true;
 				Audio.PlaySound(hangup, 1f, 0.5f);
