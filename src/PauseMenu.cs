@@ -55,7 +55,7 @@ public class PauseMenu: MonoBehaviour {
 				}
 			}
 
-			// Time scale was restored to 1 by exitToMenu. Listener volume is reset before the
+			// Time scale and audio were restored by exitToMenu. Listener volume is reset before the
 			// switch because the phone sequence in this scene lowers it.
 			if (loading) {
 				if (Application.GetStreamProgressForLevel(levelToLoad) == 1) {
@@ -105,6 +105,7 @@ public class PauseMenu: MonoBehaviour {
 			GameManager.hideMouse = false;
 			levelToLoad = "mainMenu";
 			Time.timeScale = 1;
+			AudioListener.pause = false;
 			loading = true;
 
 		}

@@ -48,8 +48,8 @@ public class footstepSounds : MonoBehaviour {
     void footstep(AudioClip[] stepArray) {
 
         // Once every index has been used, the history resets but keeps the last clip, so the next
-        // step cannot repeat it. With a single clip the while loop below never ends, and an empty
-        // array fails on indexing.
+        // step cannot repeat it. A single clip is drawn once and repeats; an empty array fails on
+        // indexing.
         if (alreadyPlayed.Count > stepArray.Length - 1) {
             int temp = alreadyPlayed[alreadyPlayed.Count - 1];
             alreadyPlayed.Clear();
@@ -57,6 +57,7 @@ public class footstepSounds : MonoBehaviour {
         }
         while (alreadyPlayed.Contains(stepNum)) {
             stepNum = Random.Range(0, stepArray.Length);
+            if (stepArray.Length == 1) break;
         }
         Audio.PlaySound(stepArray[stepNum], maxVolume);
         alreadyPlayed.Add(stepNum);

@@ -41,9 +41,9 @@ public class soundRealFilter : MonoBehaviour {
 		if (useLinecast) {
 			if (Physics.Linecast (transform.position, GameManager.Player.transform.position)) {
 				filter.cutoffFrequency = sinerpCutoff();
-				// A blocked line of sight halves the dry level, making the sound more muffled
-				// behind walls.
-				reverb.dryLevel = sinerpDryLevel() * 0.5f;
+				// A blocked line of sight halves the dry level (600 mB lower), making the sound more
+				// muffled behind walls.
+				reverb.dryLevel = sinerpDryLevel() - 600;
 			} else {
 				filter.cutoffFrequency = sinerpCutoff();
 				reverb.dryLevel = sinerpDryLevel();

@@ -170,7 +170,7 @@ public class JobTests {
 		Assert.Equal(1f, Time.timeScale);
 		Program.Wait(0.02f);
 		Assert.Equal("mainMenu", Application.loadedLevelName);
-		Assert.Equal(1f, AudioListener.volume);
+		Assert.Equal((1f, false), (AudioListener.volume, AudioListener.pause));
 	}
 
 	[Fact]
@@ -369,6 +369,10 @@ public class JobTests {
 		Assert.All(slowSteps.Zip(slowSteps.Skip(1), (a, b) => b.time - a.time), gap => Assert.InRange(gap, 0.62f, 0.66f));
 		Assert.Equal(4, steps.Take(4).Select(h => h.clip).Where(c => c.StartsWith("footstep")).Distinct().Count());
 		Assert.StartsWith("concrete", steps.Last().clip);
+		footstepSounds player = Find<footstepSounds>("Player");
+		player.footsteps = player.footsteps.Take(1).ToArray();
+		var oneClip = System.Threading.Tasks.Task.Run(() => Listen(2f).Where(step).Count());
+		Assert.True(oneClip.Wait(10000) && oneClip.Result >= 3);
 	}
 
 	[Fact]
@@ -395,7 +399,7 @@ public class JobTests {
 		Assert.InRange(Cutoff(new Vector3(-40, 0, 40)), 6400f, 6500f);
 		float open = reverb.dryLevel;
 		Assert.InRange(Cutoff(Vector3.zero), 6400f, 6500f);
-		Assert.Equal(open * 0.5f, reverb.dryLevel);
+		Assert.Equal(open - 600, reverb.dryLevel);
 		Assert.Equal(1500f, Cutoff(new Vector3(-40, 0, 80)));
 	}
 
