@@ -198,8 +198,8 @@ public class MainMenu: MonoBehaviour {
 			antiAliasing = PlayerPrefs.GetInt("antiAliasing");
             // Only a stored 1 counts as on; any other value, including a missing key, turns the
             // effect off.
-            bloomOn = (PlayerPrefs.GetInt("bloom") != 1) ? false : true;
-            noiseOn = (PlayerPrefs.GetInt("noiseEffect") != 1) ? false : true;
+            bloomOn = PlayerPrefs.GetInt("bloom") == 1;
+            noiseOn = PlayerPrefs.GetInt("noiseEffect") == 1;
 			mouseSensitivity = PlayerPrefs.GetInt("mouseSensitivity");
 
 			// Any value other than 0 or 1 falls through to the Quarter label.

@@ -191,8 +191,8 @@ public class PauseMenu: MonoBehaviour {
 
 			textureResolution = PlayerPrefs.GetInt("textureResolution");
 			antiAliasing = PlayerPrefs.GetInt("antiAliasing");
-            bloomOn = (PlayerPrefs.GetInt("bloom") != 1) ? false : true;
-            noiseOn = (PlayerPrefs.GetInt("noiseEffect") != 1) ? false : true;
+            bloomOn = PlayerPrefs.GetInt("bloom") == 1;
+            noiseOn = PlayerPrefs.GetInt("noiseEffect") == 1;
 			mouseSensitivity = PlayerPrefs.GetInt("mouseSensitivity");
 
 			if (textureResolution == 0) {

@@ -35,7 +35,7 @@ public class footstepSounds : MonoBehaviour {
         }
         float dist = Vector3.Distance(oldPos, this.gameObject.transform.position);
         // Movement means a change of more than 0.001 units since the previous physics step.
-        bMoving = dist > 0.001f ? true : false;
+        bMoving = dist > 0.001f;
         oldPos = this.gameObject.transform.position;
         if (charControl.isGrounded && bMoving) {
             timer += Time.deltaTime;

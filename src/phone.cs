@@ -92,7 +92,7 @@ public class phone : MonoBehaviour {
 			}
 			if (introTimer > 11.8f) {
 				phoneSystem.alexHungUp = true;
-				phoneState = phone.states.HUNGUPON;
+				phoneState = states.HUNGUPON;
 				inIntro = false;
 			}
 			if ( !phoneDown && playerInput.Cancel ) {

@@ -22,7 +22,7 @@ public class playerView : MonoBehaviour {
 
 	void Start () {
 		cam = Camera.main;
-		screenText = screenTextObject.GetComponent<Text>() as Text;
+		screenText = screenTextObject.GetComponent<Text>();
 		// Every level except "otherworld" replays the control hints.
 		if (Application.loadedLevelName != "otherworld") {
 			inIntro = true;
