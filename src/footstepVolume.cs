@@ -19,11 +19,9 @@ public class footstepVolume : MonoBehaviour {
     void OnTriggerEnter(Collider other) {
         if (other.gameObject.tag == "Player") {
             if (concrete) {
-                other.gameObject.GetComponent<footstepSounds>().footsteps = new AudioClip[newFootsteps.Length];
                 other.gameObject.GetComponent<footstepSounds>().footsteps = newFootsteps;
             }
             else {
-                other.gameObject.GetComponent<footstepSounds>().footsteps = new AudioClip[defaultFootsteps.Length];
                 other.gameObject.GetComponent<footstepSounds>().footsteps = defaultFootsteps;
 
             }

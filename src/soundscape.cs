@@ -19,8 +19,7 @@ public class Soundscape : MonoBehaviour {
 
 	void OnDrawGizmosSelected ()
 	{		
-		Color colorr = new Color (1f, 1f, 0f, 0.3f);
-		Gizmos.color = colorr;
+		Gizmos.color = new Color (1f, 1f, 0f, 0.3f);
 		
 		Gizmos.DrawWireSphere(transform.position, minimumRadius);
 		Gizmos.DrawWireSphere(transform.position, maximumRadius);
