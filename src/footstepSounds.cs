@@ -51,9 +51,9 @@ public class footstepSounds : MonoBehaviour {
         // step cannot repeat it. A single clip is drawn once and repeats; an empty array fails on
         // indexing.
         if (alreadyPlayed.Count > stepArray.Length - 1) {
-            int temp = alreadyPlayed[alreadyPlayed.Count - 1];
+            int lastPlayed = alreadyPlayed[alreadyPlayed.Count - 1];
             alreadyPlayed.Clear();
-            alreadyPlayed.Add(temp);
+            alreadyPlayed.Add(lastPlayed);
         }
         while (alreadyPlayed.Contains(stepNum)) {
             stepNum = Random.Range(0, stepArray.Length);

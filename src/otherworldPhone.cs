@@ -43,7 +43,7 @@ public class otherworldPhone : MonoBehaviour {
             case states.phoneToEar:
                 earTimer += Time.deltaTime * 0.05f;
                 upTimer += Time.deltaTime;
-                movePhone2(earPos, new Vector3(282, 126, 247));
+                movePhoneToEar(earPos, new Vector3(282, 126, 247));
                 // Setting upTimer to 9 pushes it outside the window, so this block runs only once.
                 if (upTimer > 2.5f && upTimer < 8) {
                     upTimer = 9;
@@ -92,7 +92,7 @@ public class otherworldPhone : MonoBehaviour {
 
     }
 
-     void movePhone2(Vector3 locPos, Vector3 locRot) {
+     void movePhoneToEar(Vector3 locPos, Vector3 locRot) {
         transform.localPosition = Vector3.Lerp(transform.localPosition, locPos, earTimer);
         transform.localEulerAngles = Vector3.Lerp(transform.localEulerAngles, locRot, earTimer);
 
